@@ -183,10 +183,10 @@ public class Admob : MonoBehaviour {
     public void ShowRewardBasedVideo(Action<bool> callback)
     {
 
-        // If an earlier callback is still pending, the new caller is answered false at once and
-        // then replaces the pending one.
+        // If an earlier callback is still pending, it is answered false before the new caller
+        // replaces it.
         if(this.videoAdCallback != null && callback != null)
-            callback(false);
+            this.videoAdCallback(false);
 
         this.videoAdCallback = callback;
         if (this.rewardBasedVideo.IsLoaded())

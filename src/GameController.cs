@@ -143,7 +143,7 @@ public class GameController : MonoBehaviour
         if (m_currentLevelCfg.m_type == 1)
         {
             int hour = (int)(displaySpan / 3600);
-            int min = (int)(displaySpan / 60) - hour;
+            int min = (int)(displaySpan / 60) - hour * 60;
             int sec = (int)(displaySpan % 60);
             m_uiDemoShoot.m_tipInfo.text = String.Format("{0:D2}:{1:D2}:{2:D2}", hour, min, sec);
         }

@@ -56,7 +56,7 @@ public class Language
             m_languages.Add(key, row);
 		}
 
-        m_localIndex = 1;
+        m_localIndex = 0;
         if (Application.systemLanguage == SystemLanguage.Chinese 
             || Application.systemLanguage == SystemLanguage.ChineseSimplified
             || Application.systemLanguage == SystemLanguage.ChineseTraditional) {
