@@ -105,12 +105,10 @@ namespace GoogleMobileAds.Api
     }
 
     /// <summary>
-    /// On screen from its fill until Destroy.
+    /// On screen from its fill until Destroy: a banner is never shown, so being loaded is being up.
     /// </summary>
     public class BannerView : Ad
     {
-        private bool m_up;
-
         public BannerView(string adUnitId, AdSize size, AdPosition position) : base("banner")
         {
         }
@@ -118,8 +116,7 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request)
         {
             Load();
-            m_up = IsLoaded();
-            if (m_up)
+            if (IsLoaded())
             {
                 MobileAds.BannerUp = true;
                 MobileAds.Shown.Add("banner");
@@ -128,9 +125,9 @@ namespace GoogleMobileAds.Api
 
         public override void Destroy()
         {
+            if (IsLoaded())
+                MobileAds.BannerUp = false;
             base.Destroy();
-            if (m_up)
-                MobileAds.BannerUp = m_up = false;
         }
     }
 
