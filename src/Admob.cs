@@ -176,8 +176,8 @@ public class Admob : MonoBehaviour {
     }
 
     /// <summary>
-    /// The callback gets true only from HandleRewardBasedVideoRewarded. Failed load, close without
-    /// reward and leaving the app all give false. Each handler clears the callback, so it is
+    /// The callback gets true only from HandleRewardBasedVideoRewarded. Asking while nothing is
+    /// loaded, failed load, close without reward and leaving the app all give false. Each handler clears the callback, so it is
     /// answered at most once.
     /// </summary>
     public void ShowRewardBasedVideo(Action<bool> callback)
@@ -201,9 +201,10 @@ public class Admob : MonoBehaviour {
             if (isTest) {
                 callback(false);
             }
-
-            // Outside test mode a caller asking while nothing is loaded gets no answer at all,
-            // because the callback is dropped here.
+            // Outside test mode the caller is answered false too, before the callback is dropped.
+            else if (callback != null) {
+                callback(false);
+            }
             this.videoAdCallback = null;
             UIFlyTipManger.Instance.FlyTip("未加载好！");
             // Re-requests only when more than 300 frames have passed since the last request, about
@@ -220,12 +221,13 @@ public class Admob : MonoBehaviour {
     {
         MonoBehaviour.print("HandleAdLoaded event received");
         // The flag records whether the banner is still live. The 3 second timer destroys it only
-        // if no close or failure cleared the flag in the meantime.
+        // if no close or failure cleared the flag in the meantime and no newer banner replaced it.
         this.bannerAdExsit = true;
+        BannerView loaded = this.bannerView;
         //Timer
         RunAfter.runAfter(gameObject, () =>
         {
-            if (this.bannerAdExsit)
+            if (this.bannerAdExsit && this.bannerView == loaded)
             {
                 this.bannerView.Destroy();
             }
@@ -395,6 +397,17 @@ public class Admob : MonoBehaviour {
     void OnDestroy()
     {
         Instance = null;
+        // The rewarded video ad is shared and outlives this object, so its handlers are removed here.
+        if (this.rewardBasedVideo != null)
+        {
+            this.rewardBasedVideo.OnAdLoaded -= this.HandleRewardBasedVideoLoaded;
+            this.rewardBasedVideo.OnAdFailedToLoad -= this.HandleRewardBasedVideoFailedToLoad;
+            this.rewardBasedVideo.OnAdOpening -= this.HandleRewardBasedVideoOpened;
+            this.rewardBasedVideo.OnAdStarted -= this.HandleRewardBasedVideoStarted;
+            this.rewardBasedVideo.OnAdRewarded -= this.HandleRewardBasedVideoRewarded;
+            this.rewardBasedVideo.OnAdClosed -= this.HandleRewardBasedVideoClosed;
+            this.rewardBasedVideo.OnAdLeavingApplication -= this.HandleRewardBasedVideoLeftApplication;
+        }
     }
 
 }

@@ -7,12 +7,15 @@ using Xunit;
 public class AdsTests
 {
     [Fact]
-    public void Banner_GoesDownThreeSecondsLaterUnlessItClosedBefore()
+    public void Banner_GoesDownThreeSecondsAfterTheLastOneLoadedUnlessItClosedBefore()
     {
         Scene scene = Play.Started();
         Admob.Instance.ShowBannerAd();
+        scene.Wait(1f);
+        Admob.Instance.ShowBannerAd();
+        scene.Wait(2.5f);
         Assert.True(MobileAds.BannerUp);
-        scene.Wait(3.1f);
+        scene.Wait(0.6f);
         Assert.False(MobileAds.BannerUp);
         Admob.Instance.ShowBannerAd();
         Admob.Instance.HandleAdClosed(null, EventArgs.Empty);
@@ -76,7 +79,7 @@ public class AdsTests
     }
 
     [Fact]
-    public void RewardedVideo_NotLoaded_ShowsATipAndRequestsAgainAtMostOnceIn300Frames()
+    public void RewardedVideo_NotLoaded_AnswersFalseWithATipAndRequestsAgainAtMostOnceIn300Frames()
     {
         Scene scene = Play.Started();
         MobileAds.Fill = false;
@@ -91,6 +94,6 @@ public class AdsTests
             Engine.RunFrame(0.001f);
         Admob.Instance.ShowRewardBasedVideo(answers.Add);
         Assert.True(Admob.Instance.IsVideoCached());
-        Assert.Empty(answers);
+        Assert.Equal(new[] { false, false }, answers);
     }
 }
