@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using GoogleMobileAds.Api;
 using UnityEngine;
@@ -119,7 +120,7 @@ public class Scene
             case "start": m_controller.StartGame(int.Parse(words[1])); break;
             case "goal": Kick(true); break;
             case "miss": Kick(false); break;
-            case "wait": Wait(float.Parse(words[1])); break;
+            case "wait": Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
             case "rechance": m_controller.ReChance(); break;
             case "settings": m_controller.OpenSettingUI(); break;
             case "select": m_controller.SelectLevel(); break;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
@@ -33,12 +34,12 @@ public class AttributesConfig
             return false;
 
         m_level = int.Parse(row[0]);
-        m_speedMin = float.Parse(row[1]);
-        m_speedMax = float.Parse(row[2]);
-        m_horizontalRadius = float.Parse(row[3]);
-        m_verticalRadius = float.Parse(row[4]);
-        m_horizontalPrecise = float.Parse(row[5]);
-        m_verticalPrecise = float.Parse(row[6]);
+        m_speedMin = float.Parse(row[1], CultureInfo.InvariantCulture);
+        m_speedMax = float.Parse(row[2], CultureInfo.InvariantCulture);
+        m_horizontalRadius = float.Parse(row[3], CultureInfo.InvariantCulture);
+        m_verticalRadius = float.Parse(row[4], CultureInfo.InvariantCulture);
+        m_horizontalPrecise = float.Parse(row[5], CultureInfo.InvariantCulture);
+        m_verticalPrecise = float.Parse(row[6], CultureInfo.InvariantCulture);
         m_updateNeedMoney = int.Parse(row[7]);
 
         // Any negative value rejects the whole row, even though its fields are already filled.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
@@ -64,8 +65,8 @@ public class ItemConfig
             {
                 float[] untiy = new float[2];
                 string[] strKV = str.Split('-');
-                untiy[0] = float.Parse(strKV[0]);
-                untiy[1] = float.Parse(strKV[1]);
+                untiy[0] = float.Parse(strKV[0], CultureInfo.InvariantCulture);
+                untiy[1] = float.Parse(strKV[1], CultureInfo.InvariantCulture);
                 return untiy;
             };
         m_power = pqr(row[3]);

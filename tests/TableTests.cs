@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Xunit;
 
 public class TableTests
@@ -56,5 +57,19 @@ public class TableTests
         Assert.Equal(new[] { 2, 1, 1 }, new[] { cloth.m_powerUI, cloth.m_radiusUI, cloth.m_precisesUI });
         Assert.Equal(2, items.GetItemConfig(2).m_actionID);
         Assert.Null(items.GetItemConfig(999));
+    }
+
+    [Fact]
+    public void Decimals_ReadTheSameWhereTheDeviceWritesADecimalComma()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        AttributesConfig upgrade = new AttributesConfig();
+        upgrade.readFromCsvRow(new List<string> { "2", "22", "33", "1.2", "1.1", "1.6", "1.6", "100" });
+        ItemConfig cloth = new ItemConfig();
+        cloth.readFromCsvRow(new List<string> { "102", "1", "cloth_102", "2-3", "0.2-0.1", "0.3-0.3", "2-1-1", "500", "0", "i", "m" });
+        CultureInfo.CurrentCulture = culture;
+        Assert.Equal(new[] { 1.2f, 1.1f }, new[] { upgrade.m_horizontalRadius, upgrade.m_verticalRadius });
+        Assert.Equal(new[] { 0.2f, 0.1f }, cloth.m_radius);
     }
 }
