@@ -177,8 +177,8 @@ public class Admob : MonoBehaviour {
 
     /// <summary>
     /// The callback gets true only from HandleRewardBasedVideoRewarded. Asking while nothing is
-    /// loaded, failed load, close without reward and leaving the app all give false. Each handler clears the callback, so it is
-    /// answered at most once.
+    /// loaded, failed load, close without reward and leaving the app all give false. Each handler
+    /// clears the callback, so it is answered at most once.
     /// </summary>
     public void ShowRewardBasedVideo(Action<bool> callback)
     {
