@@ -11,7 +11,6 @@ using UnityEngine;
 /// </summary>
 public class ItemConfig
 {
-    private static ProcessStr qr;
     public int m_id;                
     public int m_type;              
     public string m_name;           
@@ -61,17 +60,17 @@ public class ItemConfig
         // Parses "a-b" into two floats, for example "1.5-3" gives {1.5, 3}. A cell without '-'
         // throws IndexOutOfRangeException. Because '-' is the separator, a negative number cannot
         // be written.
-        ProcessStr pqr = (str) =>
+        ProcessStr parsePair = (str) =>
             {
-                float[] untiy = new float[2];
+                float[] pair = new float[2];
                 string[] strKV = str.Split('-');
-                untiy[0] = float.Parse(strKV[0], CultureInfo.InvariantCulture);
-                untiy[1] = float.Parse(strKV[1], CultureInfo.InvariantCulture);
-                return untiy;
+                pair[0] = float.Parse(strKV[0], CultureInfo.InvariantCulture);
+                pair[1] = float.Parse(strKV[1], CultureInfo.InvariantCulture);
+                return pair;
             };
-        m_power = pqr(row[3]);
-        m_radius = pqr(row[4]);
-        m_precises = pqr(row[5]);
+        m_power = parsePair(row[3]);
+        m_radius = parsePair(row[4]);
+        m_precises = parsePair(row[5]);
 
         // Three integers, for example "3-2-4" gives power 3, radius 2 and precision 4.
         string[] strKV = row[6].Split('-');
