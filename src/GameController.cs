@@ -140,7 +140,7 @@ public class GameController : MonoBehaviour
                 displaySpan = m_totalTimeSpan - m_usedTimeSpan;
             }
         }
-        if (m_currentLevelCfg.m_type == 1)
+        if (m_currentLevelCfg.m_type == LevelConfigs.TypeTimeLimit)
         {
             int hour = (int)(displaySpan / 3600);
             int min = (int)(displaySpan / 60) - hour * 60;
@@ -179,7 +179,7 @@ public class GameController : MonoBehaviour
     public bool IsSpecialLevel()
     {
         // Needs m_currentLevelCfg to be set; call only after StartGame has loaded a config.
-        return m_currentLevelCfg.m_level == 10000 || m_currentLevelCfg.m_level == 20000;
+        return m_currentLevelCfg.m_level == LevelConfigs.SpecialLevel1000 || m_currentLevelCfg.m_level == LevelConfigs.SpecialLevel2000;
     }
 
     public void StartGame(int levelID, bool fromEndUI = false)
@@ -199,8 +199,8 @@ public class GameController : MonoBehaviour
         m_football.SetActive(true);
         m_uiLeveSelct.gameObject.SetActive(false);
         m_uiGameEnd.gameObject.SetActive(false);
-        m_uiDemoShoot.m_timeTip.SetActive(m_currentLevelCfg.m_type == 1);
-        m_uiDemoShoot.m_countTip.SetActive(m_currentLevelCfg.m_type == 2);
+        m_uiDemoShoot.m_timeTip.SetActive(m_currentLevelCfg.m_type == LevelConfigs.TypeTimeLimit);
+        m_uiDemoShoot.m_countTip.SetActive(m_currentLevelCfg.m_type == LevelConfigs.TypeCountLimit);
 
         SOUND_NAME soundEffect = UnityEngine.Random.Range(0, 2) == 0 ? SOUND_NAME.GameLoad_2 : SOUND_NAME.GameLoad_3;
         SoundManager.share.playSoundBackGround(soundEffect);
@@ -225,7 +225,7 @@ public class GameController : MonoBehaviour
         ShootCount = -1;
         m_shootPosIndex = 0;
         m_usedTimeSpan = 0;
-        m_totalTimeSpan = m_currentLevelCfg.m_type == 1 ? m_currentLevelCfg.m_starCon[0] : 0;
+        m_totalTimeSpan = m_currentLevelCfg.m_type == LevelConfigs.TypeTimeLimit ? m_currentLevelCfg.m_starCon[0] : 0;
         ReStart(false);
 
         // The guide shows while its PlayerPrefs key is 0, which is also the default when the key
@@ -244,7 +244,7 @@ public class GameController : MonoBehaviour
     {
         // Cloth 101 uses the default model. The unused model goes to the same parked position as
         // in SelectLevel.
-        if (PlayerData.Instance().GetEquipedCloth() == 101)
+        if (PlayerData.Instance().GetEquipedCloth() == (int)ItemConfig.ItemType.T_DefaultClothID)
         {
             m_model.gameObject.transform.position = new Vector3(0, 0, -200);
             return m_modelDefault;
@@ -259,7 +259,7 @@ public class GameController : MonoBehaviour
     public void ReChance()
     {
         m_chanceAd = false;
-        if (m_currentLevelCfg.m_type == 2)
+        if (m_currentLevelCfg.m_type == LevelConfigs.TypeCountLimit)
         {
             m_shootCount -= 3;
             m_shootCount = Math.Max(0, m_shootCount);
@@ -279,9 +279,9 @@ public class GameController : MonoBehaviour
         ShootCount = ShootCount + 1;
         // && binds before ||. The round ends when a type 2 shot limit is reached, or when the goal
         // target is met in any type.
-        if (m_currentLevelCfg.m_type == 2 && ShootCount >= m_currentLevelCfg.m_starCon[0] || GoalCount >= m_currentLevelCfg.m_goalCount)
+        if (m_currentLevelCfg.m_type == LevelConfigs.TypeCountLimit && ShootCount >= m_currentLevelCfg.m_starCon[0] || GoalCount >= m_currentLevelCfg.m_goalCount)
         {
-            if (m_currentLevelCfg.m_type == 2)
+            if (m_currentLevelCfg.m_type == LevelConfigs.TypeCountLimit)
             {
                 m_uiDemoShoot.m_tipInfo.text = String.Format("{0}", Math.Max(m_currentLevelCfg.m_starCon[0] - m_shootCount, 0));
             }
@@ -343,7 +343,7 @@ public class GameController : MonoBehaviour
             {
                 // Lower is better: seconds used or shots taken. With m_starCon {60, 30, 20}, 25
                 // seconds gives 2 stars.
-                int count = m_currentLevelCfg.m_type == 1 ? (int)m_usedTimeSpan : m_shootCount;
+                int count = m_currentLevelCfg.m_type == LevelConfigs.TypeTimeLimit ? (int)m_usedTimeSpan : m_shootCount;
                 star = 1;
                 if (count <= m_currentLevelCfg.m_starCon[2])
                 {

@@ -52,7 +52,7 @@ public class ItemConfig
         m_type = int.Parse(row[1]);
         m_name = row[2];
         // For action items the name column holds the action id, which must parse as an integer.
-        if (m_type == 0)
+        if (m_type == (int)ItemType.T_ACTION)
         {
             m_actionID = int.Parse(m_name);
         }

@@ -85,7 +85,7 @@ public class LevelConfig
     public bool Check()
     {
         if (this.m_level <= 0 || 
-            (this.m_type != 1 && this.m_type != 2)||
+            (this.m_type != LevelConfigs.TypeTimeLimit && this.m_type != LevelConfigs.TypeCountLimit)||
             this.m_starCon[0] <= 0 || 
             this.m_starCon[1] <= 0 || 
             this.m_starCon[2] <= 0 || 
