@@ -179,7 +179,7 @@ public class GameController : MonoBehaviour
     public bool IsSpecialLevel()
     {
         // Needs m_currentLevelCfg to be set; call only after StartGame has loaded a config.
-        return m_currentLevelCfg.m_level == LevelConfigs.SpecialLevel1000 || m_currentLevelCfg.m_level == LevelConfigs.SpecialLevel2000;
+        return m_currentLevelCfg.m_level == LevelConfigs.SpecialLevel10000 || m_currentLevelCfg.m_level == LevelConfigs.SpecialLevel20000;
     }
 
     public void StartGame(int levelID, bool fromEndUI = false)

@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 public class LevelConfigs {
-	public const int SpecialLevel1000 = 10000; //second level 1000
-	public const int SpecialLevel2000 = 20000; //second level 2000
+	public const int SpecialLevel10000 = 10000; //second level 10000
+	public const int SpecialLevel20000 = 20000; //second level 20000
 	private static LevelConfigs s_share = null;
 	
 	public const int TypeTimeLimit = 1;
@@ -67,7 +67,7 @@ public class LevelConfigs {
 			}
 
 			//special level
-			if (cfg.m_level == SpecialLevel1000 || cfg.m_level == SpecialLevel2000) {
+			if (cfg.m_level == SpecialLevel10000 || cfg.m_level == SpecialLevel20000) {
 				// Add throws if a special level appears twice.
 				m_spLevelCfgs.Add (cfg.m_level, cfg);
 			} else {
@@ -86,7 +86,7 @@ public class LevelConfigs {
 	public LevelConfig GetLevelConfig(int levelID)
 	{
 		//special level
-		if (levelID == SpecialLevel1000 || levelID == SpecialLevel2000) {
+		if (levelID == SpecialLevel10000 || levelID == SpecialLevel20000) {
 			// Throws if that special row was missing or rejected.
 			return m_spLevelCfgs [levelID];
 		} else {

@@ -104,7 +104,7 @@ public class GameTests
     public void SpecialLevels_CountGoalsOnlyAndPayPerGoalWithoutStars()
     {
         Scene scene = Play.Started();
-        scene.m_controller.StartGame(LevelConfigs.SpecialLevel1000);
+        scene.m_controller.StartGame(LevelConfigs.SpecialLevel10000);
         Assert.False(scene.m_controller.m_chanceAd);
         Vector3 ball = Shoot.share._ball.transform.position;
         Assert.Contains((ball.x, ball.z), new[] { (-16f, -20f), (0f, -25f), (16f, -30f) });
@@ -115,7 +115,7 @@ public class GameTests
         Assert.Equal(20, PlayerPrefs.GetInt("money"));
         Assert.False(PlayerPrefs.HasKey("level_point_10000"));
 
-        scene.m_controller.StartGame(LevelConfigs.SpecialLevel2000);
+        scene.m_controller.StartGame(LevelConfigs.SpecialLevel20000);
         Engine.RunFrame(3500);
         Assert.Equal("01:01:40", scene.m_demo.m_tipInfo.text);
     }

@@ -13,7 +13,7 @@ public class TableTests
         Assert.Equal(new[] { 1, 2, 3, 50 }, new[] { first.m_level, first.m_type, first.m_goalCount, first.m_reward });
         Assert.Equal(new[] { 10, 7, 5 }, first.m_starCon);
         Assert.Equal(new[] { 1, 25, 4 }, new[] { first.m_shootPosInfo[1].m_posType, first.m_shootPosInfo[1].m_distance, first.m_shootPosInfo[1].m_wallCount });
-        Assert.Equal(20000, levels.GetLevelConfig(LevelConfigs.SpecialLevel2000).m_level);
+        Assert.Equal(20000, levels.GetLevelConfig(LevelConfigs.SpecialLevel20000).m_level);
         Assert.Null(levels.GetLevelConfig(4));
     }
 
