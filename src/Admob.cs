@@ -17,7 +17,7 @@ public class Admob : MonoBehaviour {
     private BannerView bannerView;
     private InterstitialAd interstitial;
     private RewardBasedVideoAd rewardBasedVideo;
-    bool bannerAdExsit = false;
+    bool bannerAdExist = false;
 
     private Action<bool> videoAdCallback;
     private int lastRequestFrame;
@@ -222,12 +222,12 @@ public class Admob : MonoBehaviour {
         MonoBehaviour.print("HandleAdLoaded event received");
         // The flag records whether the banner is still live. The 3 second timer destroys it only
         // if no close or failure cleared the flag in the meantime and no newer banner replaced it.
-        this.bannerAdExsit = true;
+        this.bannerAdExist = true;
         BannerView loaded = this.bannerView;
         //Timer
         RunAfter.runAfter(gameObject, () =>
         {
-            if (this.bannerAdExsit && this.bannerView == loaded)
+            if (this.bannerAdExist && this.bannerView == loaded)
             {
                 this.bannerView.Destroy();
             }
@@ -237,7 +237,7 @@ public class Admob : MonoBehaviour {
     public void HandleAdFailedToLoad(object sender, AdFailedToLoadEventArgs args)
     {
         MonoBehaviour.print("HandleFailedToReceiveAd event received with message: " + args.Message);
-        this.bannerAdExsit = false;
+        this.bannerAdExist = false;
     }
 
     public void HandleAdOpened(object sender, EventArgs args)
@@ -248,7 +248,7 @@ public class Admob : MonoBehaviour {
     public void HandleAdClosed(object sender, EventArgs args)
     {
         MonoBehaviour.print("HandleAdClosed event received");
-        this.bannerAdExsit = false;
+        this.bannerAdExist = false;
     }
 
     public void HandleAdLeftApplication(object sender, EventArgs args)

@@ -253,7 +253,7 @@ public class GameController : MonoBehaviour
         return m_model;
     }
     /// <summary>
-    /// Gives back 3 shots or 30 seconds, e.g. 10 shots used becomes 7. It calls RestGameUtil, not
+    /// Gives back 3 shots or 30 seconds, e.g. 10 shots used becomes 7. It calls ResetGameUtil, not
     /// ReStart, so no shot is counted. It clears m_chanceAd, allowing one use per StartGame.
     /// </summary>
     public void ReChance()
@@ -270,7 +270,7 @@ public class GameController : MonoBehaviour
             m_usedTimeSpan = Math.Max(0, m_usedTimeSpan);
         }
         m_state = STATE.S_Gaming;
-        RestGameUtil();
+        ResetGameUtil();
     }
     public void ReStart(bool isGoal)
     {
@@ -294,10 +294,10 @@ public class GameController : MonoBehaviour
             m_shootPosIndex++;
             m_shootPosIndex = m_shootPosIndex >= m_currentLevelCfg.m_shootPosInfo.Count ? 0 : m_shootPosIndex;
         }
-        RestGameUtil();
+        ResetGameUtil();
     }
 
-    private void RestGameUtil()
+    private void ResetGameUtil()
     {
         m_goalEffect.OnEffectEnd();
         m_missEffect.OnEffectEnd();
@@ -307,14 +307,14 @@ public class GameController : MonoBehaviour
             m_shootPosIndex = UnityEngine.Random.Range(0, m_currentLevelCfg.m_shootPosInfo.Count);
         }
         var shootPosPara = m_currentLevelCfg.m_shootPosInfo[m_shootPosIndex];
-        Vector2 shootPos = GetShoopPos(shootPosPara.m_posType, shootPosPara.m_distance);
+        Vector2 shootPos = GetShootPos(shootPosPara.m_posType, shootPosPara.m_distance);
         m_uiDemoShoot.ResetPosition(shootPos.x, shootPos.y, shootPosPara.m_wallCount);
         GoalKeeperLevel.share.setLevel(m_currentLevelCfg.m_keeperAILevel);
         GetActiveShooter().Restart(); //陪练、自己
         GetActiveShooter().SetEquiped(PlayerData.Instance().GetEquipedCloth(), PlayerData.Instance().GetEquipedShoe()); //当前装扮
     }
 
-    private Vector2 GetShoopPos(int posType, int shootDistance)
+    private Vector2 GetShootPos(int posType, int shootDistance)
     {
         // Distance 0 means a fixed central spot. Otherwise posType 1 is x -16, 2 is x 0, anything
         // else x 16, e.g. (1, 20) gives (-16, -20).
